@@ -1,0 +1,34 @@
+using System;
+using System.Threading;
+
+namespace Screenomatik
+{
+
+    class SingleInstanceApp : IDisposable
+    {
+        private Mutex _mutex;
+        private bool _siMutex;
+
+        public SingleInstanceApp(String name)
+        {
+            _mutex = new Mutex(false, name);
+            _siMutex = false;
+        }
+
+        public Boolean IsRunning()
+        {     
+            // A zero timeout returns at once; true means this process now owns the mutex and no
+            // other copy holds it.
+            _siMutex = _mutex.WaitOne(0, true);
+            return !_siMutex;
+        }
+
+        public void Dispose()
+        {
+            // Release only when owned, because releasing a mutex this thread does not hold throws.
+            if(_siMutex == true)
+                _mutex.ReleaseMutex();
+        }
+
+    }
+}
