@@ -40,7 +40,6 @@ namespace Screenomatik
             contextMenuStrip = new ContextMenuStrip(components);
             toolStripMenuItemSettings = new ToolStripMenuItem();
             toolStripMenuItemQuit = new ToolStripMenuItem();
-            SuspendLayout();
             labelPath.Text = "Dossier :";
             buttonBrowse.Text = "Parcourir...";
             buttonBrowse.Click += new EventHandler(buttonBrowse_Click);
@@ -74,8 +73,6 @@ namespace Screenomatik
             Padding = new Padding(10);
             FormClosing += new FormClosingEventHandler(Form1_FormClosing);
             Shown += new EventHandler(Form1_Shown);
-            ResumeLayout(false);
-            PerformLayout();
         }
 
         private Label labelPath;

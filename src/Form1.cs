@@ -21,7 +21,7 @@ namespace Screenomatik
         [DllImport("user32.dll")] static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
         [DllImport("user32.dll")] static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint lpdwProcessId);
 
-        private static String[] extensions = { ".jpg", ".png", ".bmp" };
+        static String[] extensions = { ".jpg", ".png", ".bmp" };
         private Parameters parameters = new Parameters();
         private HookProc hookProc;
         private IntPtr hookHandle;

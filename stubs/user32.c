@@ -68,7 +68,7 @@ Window GetForegroundWindow(void)
     return w == None || w == PointerRoot ? DefaultRootWindow(display) : w;
 }
 
-int GetWindowRect(Window w, int32_t *r) /* RECT: left, top, right, bottom */
+int GetWindowRect(Window w, int32_t *r) /* RECT */
 {
     XWindowAttributes a;
     Window child;

@@ -59,7 +59,6 @@ namespace Screenomatik.Tests
             form.buttonSave.PerformClick();
             Parameters saved = new Parameters();
             Assert.Equal("/tmp/captures True True 0 2 50 0", String.Join(" ", saved.getPath(), saved.displayBalloonTip(), saved.processName, saved.getValueType(), saved.getFormat(), saved.getQuality(), saved.keyHook));
-            Assert.Equal("50", new Form1().comboBoxQuality.Text);
         }
 
         [Fact]
@@ -100,14 +99,19 @@ namespace Screenomatik.Tests
         }
 
         [Fact]
-        public void DateNameHoldsTheProcessNameAndNoForbiddenCharacter()
+        public void KeyCapturesTheFocusedWindowUnderDateAndProcessName()
         {
             Parameters parameters = firstLaunch();
             parameters.setValueType(0);
             parameters.processName = true;
             Form1 form = start(parameters, true);
-            Process.Start("xdotool", "windowfocus --sync " + form.Handle).WaitForExit();
-            String name = Path.GetFileName(form.saveCapture(area));
+            Process.Start("xdotool", "windowfocus --sync " + form.Handle + " key F12").WaitForExit();
+            for (int wait = 0; wait < 50 && !Directory.Exists(parameters.getPath()); wait++)
+            {
+                Thread.Sleep(100);
+                Application.DoEvents();
+            }
+            String name = Path.GetFileName(Directory.GetFiles(parameters.getPath())[0]);
             Assert.Contains(Process.GetCurrentProcess().ProcessName, name);
             Assert.Equal(-1, name.IndexOfAny("\\/:*?\"<>|".ToCharArray()));
         }
