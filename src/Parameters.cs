@@ -57,6 +57,7 @@ namespace Screenomatik
                 this.startup = Convert.ToBoolean(rk.GetValue("startup"));
                 this.processName = Convert.ToBoolean(rk.GetValue("processName"));
                 this.keyHook = Convert.ToInt32(rk.GetValue("keyHook"));
+                rk.Close();
             }
         }
 
@@ -81,6 +82,7 @@ namespace Screenomatik
             SettingsKey.SetValue("startup", this.startup);
             SettingsKey.SetValue("processName", this.processName);
             SettingsKey.SetValue("keyHook", this.keyHook);
+            SettingsKey.Close();
         }
 
         /// <summary>
@@ -96,6 +98,7 @@ namespace Screenomatik
                 // Written straight to the registry rather than through SaveSettings, so the next
                 // number survives even if the other settings are never saved.
                 incrementKey.SetValue("increment", this.increment += 1);
+                incrementKey.Close();
 
                 return this.increment-1;
             }
@@ -124,6 +127,7 @@ namespace Screenomatik
                     rk.DeleteValue("screenomatik");
                 }
             }
+            rk.Close();
         }
 
         public void setPath(String path)

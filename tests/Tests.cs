@@ -64,12 +64,12 @@ namespace Screenomatik.Tests
         [Fact]
         public void StartupAddsAndRemovesTheQuotedRunValue()
         {
-            RegistryKey run = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
+            Func<object> run = () => Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\Run", "screenomatik", null);
             Parameters parameters = firstLaunch();
             parameters.setStartup(true);
-            Assert.Equal("\"" + Application.ExecutablePath + "\"", run.GetValue("screenomatik"));
+            Assert.Equal("\"" + Application.ExecutablePath + "\"", run());
             parameters.setStartup(false);
-            Assert.Null(run.GetValue("screenomatik"));
+            Assert.Null(run());
         }
 
         [Fact]
