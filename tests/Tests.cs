@@ -25,7 +25,7 @@ namespace Screenomatik.Tests
         {
             parameters.SaveSettings();
             Form1 form = new Form1();
-            form.Show(); //Cachée sauf au premier démarrage
+            form.Show();
             Assert.False(form.Visible);
             form.Visible = show;
             return form;
@@ -66,6 +66,7 @@ namespace Screenomatik.Tests
         {
             Func<object> run = () => Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\Run", "screenomatik", null);
             Parameters parameters = firstLaunch();
+            parameters.setStartup(false);
             parameters.setStartup(true);
             Assert.Equal("\"" + Application.ExecutablePath + "\"", run());
             parameters.setStartup(false);
