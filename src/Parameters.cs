@@ -68,9 +68,7 @@ namespace Screenomatik
 
         public void SaveSettings()
         {
-            RegistryKey rk = Registry.CurrentUser;
-
-            RegistryKey SettingsKey = rk.CreateSubKey("SOFTWARE\\Jordan Blake\\Screenomatik");
+            RegistryKey SettingsKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Jordan Blake\\Screenomatik");
             // A long is stored as a QWORD, and a bool as the text "True" or "False", which
             // Convert.ToBoolean reads back.
             SettingsKey.SetValue("increment", this.increment);
@@ -93,8 +91,7 @@ namespace Screenomatik
         {
             if (increment == true)
             {
-                RegistryKey rk = Registry.CurrentUser;
-                RegistryKey incrementKey = rk.CreateSubKey("SOFTWARE\\Jordan Blake\\Screenomatik");
+                RegistryKey incrementKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Jordan Blake\\Screenomatik");
                 // Written straight to the registry rather than through SaveSettings, so the next
                 // number survives even if the other settings are never saved.
                 incrementKey.SetValue("increment", this.increment += 1);
